@@ -17,7 +17,7 @@ namespace KactusServer
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(KFdEntidServicio));
-            KactusDiscovery.TiposConocidosBehavior.Aplicar(host.AddServiceEndpoint(typeof(IKFdEntidWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + puerto + "/IKFdEntidWCF"));
+            KactusDiscovery.TiposConocidosBehavior.Aplicar(host.AddServiceEndpoint(typeof(IKFdEntidWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + puerto + "/IKFdEntidWCF"));
             host.Open();
             return host;
         }
@@ -25,11 +25,9 @@ namespace KactusServer
         static void Main(string[] args)
         {
             int puerto = args.Length > 0 ? int.Parse(args[0]) : 8731;
-            using (ServiceHost host = Abrir(puerto))
-            {
-                Console.WriteLine("Servidor Kactus (stand-in) en net.tcp://localhost:" + puerto + "/IKFdEntidWCF");
-                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
-            }
+            Abrir(puerto);
+            Console.WriteLine("Servidor Kactus (stand-in) en net.tcp://127.0.0.1:" + puerto + "/IKFdEntidWCF");
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
 
         private void Validar()
