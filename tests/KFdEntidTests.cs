@@ -46,6 +46,9 @@ namespace Tests
             Assert.Equal(new object[] { "ana" }, (object[])datos);
             Assert.Equal(1, Login("", out datos, out error));
             Assert.Contains("falta el usuario", error);
+            host.Close();
+            Assert.Equal(1, Login("ana", out datos, out error));
+            Assert.NotEmpty(error);
         }
 
         [Fact]
