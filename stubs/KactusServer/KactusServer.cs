@@ -17,7 +17,7 @@ namespace KactusServer
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(KFdEntidServicio));
-            KactusDiscovery.TiposConocidosBehavior.Aplicar(host.AddServiceEndpoint(typeof(IKFdEntidWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + puerto + "/IKFdEntidWCF"));
+            KactusDiscovery.TiposConocidosBehavior.Aplicar(host.AddServiceEndpoint(typeof(IKFdEntidWCF), new NetTcpBinding(), "net.tcp://127.0.0.1:" + puerto + "/IKFdEntidWCF"));
             host.Open();
             return host;
         }
