@@ -34,7 +34,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objeto = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -43,7 +43,7 @@ namespace KFdEntidBD
                 else
                     return objeto;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object objeto = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -82,7 +82,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex2)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object objeto = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
@@ -120,7 +120,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex2)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, Data2);
@@ -145,7 +145,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex2)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -170,7 +170,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex2)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -195,7 +195,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -442,7 +442,7 @@ namespace KFdEntidBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object[] pDataIN2 = (object[])pDataIN;
@@ -451,7 +451,7 @@ namespace KFdEntidBD
                 pDataOUT = pDataOUT2;
                 return resultado;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object[] pDataIN2 = (object[])pDataIN;
