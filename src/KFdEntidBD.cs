@@ -65,7 +65,7 @@ namespace KFdEntidBD
             if (Params is System.DBNull)
                 Params = "";
             object[] Params2;
-            if ((Params is object[]) && (!(Params is System.DBNull)))
+            if (Params is object[])
                 Params2 = (object[])Params;
             else
             {
@@ -240,7 +240,7 @@ namespace KFdEntidBD
             {
                 g_data_in = p_data_in;
                 object[] p_data_in2 = (object[])p_data_in;
-                object[] p_data_out2 = new object[1];
+                object[] p_data_out2;
                 int resultado = com.ProgramLogin(p_data_in2, out p_data_out2, out p_txtError);
                 p_data_out = p_data_out2;
                 return resultado;
@@ -382,8 +382,7 @@ namespace KFdEntidBD
             try
             {
                 object[] pDataIN2 = (object[])pDataIN;
-                int resultado = com.GenerarRMT(pDataIN2);
-                return resultado;
+                return com.GenerarRMT(pDataIN2);
             }
             catch (FaultException ex)
             {
