@@ -7,7 +7,7 @@ namespace KFdEntidBD
     [Guid("1618B415-F452-4911-8E58-5935F6901E13")]
     public interface IKFdEntid
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

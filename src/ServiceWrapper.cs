@@ -10,9 +10,9 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
-            ChannelFactory<T> fabrica = new ChannelFactory<T>(new NetTcpBinding(), "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+            ChannelFactory<T> fabrica = new ChannelFactory<T>(new NetTcpBinding(), "net.tcp://" + servidor + ":" + puerto + "/" + typeof(T).Name);
             TiposConocidosBehavior.Aplicar(fabrica.Endpoint);
             Channel = fabrica.CreateChannel();
         }
